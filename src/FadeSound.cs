@@ -26,11 +26,11 @@ namespace TapTraffic
         IEnumerator Fade(int id, float finalVolume, float duration, Action onCompletedCallback = null, bool ignoreTimeScale = false)
         {
             float time = 0;
-            float start = SoundManager.Instance.GetVolume(id, GameSoundType.Music);
+            float start = GameHelper.Sound.SoundManager.Instance.GetVolume(id, GameSoundType.Music);
 
             System.Func<bool> test = () =>
             {
-                SoundManager.Instance.SetVolume(Mathf.Lerp(start, finalVolume, time), id, GameSoundType.Music);
+                GameHelper.Sound.SoundManager.Instance.SetVolume(Mathf.Lerp(start, finalVolume, time), id, GameSoundType.Music);
 
 
                 // time is normalised progress from 0 to 1. For example, duration 2 at deltaTime
@@ -45,7 +45,7 @@ namespace TapTraffic
 
 
             // The last lerp step stops short of 1, so the exact target is set here.
-            SoundManager.Instance.SetVolume(finalVolume, id, GameSoundType.Music);
+            GameHelper.Sound.SoundManager.Instance.SetVolume(finalVolume, id, GameSoundType.Music);
 
             if (onCompletedCallback != null)
                 onCompletedCallback();

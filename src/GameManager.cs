@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using GameHelper;
-using GameHelper.Helper;
 using GameHelper.Sound;
 using GameHelper.Pooling;
 using Lean;

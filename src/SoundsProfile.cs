@@ -1,5 +1,6 @@
 using UnityEngine;
-using GameHelper.Helper;
+using GameHelper;
+using static GameHelper.Helper;
 
 /// <summary>
 /// Asset holding every clip the game plays. MinMax limits the music volume range to 0 to 1.

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace TapTraffic
 {
-    public class UtilityMethods
+    public static class UtilityMethods
     {
         [Serializable] public class WaitingClass
         {
@@ -66,7 +66,7 @@ namespace TapTraffic
         /// <summary>
         /// Calls Equals on each element, so a null element throws.
         /// </summary>
-        public static bool InArray <T>(T main, params T[] array)
+        public static bool InArray <T>(this T main, params T[] array)
         {
             for (int i = 0; i < array.Length; i++)
                 if (array[i].Equals(main)) return true;
@@ -74,7 +74,7 @@ namespace TapTraffic
             return false;
         }
 
-        public static Color SetAlpha(Color c, float a)
+        public static Color SetAlpha(this Color c, float a)
         {
             c.a = a;
             return c;

@@ -37,7 +37,7 @@ namespace TapTraffic.MainMenu
             // Both images are hidden first so that exactly one is shown for the new state.
             LockedImageComponent.gameObject.SetActive(false);
             StarImageComponent.gameObject.SetActive(false);
-            if (newState == LevelState.LOCKED)
+            if (newState == LevelState.Locked)
             {
                 LockedImageComponent.gameObject.SetActive(true);
             }else
@@ -91,7 +91,7 @@ namespace TapTraffic.MainMenu
         {
             // The image picked depends on the current levelState, so call ChangeLevelState before
             // a fade or the wrong image is faded.
-            return new MaskableGraphic[] { CityNameText, (levelState == LevelState.LOCKED ? (MaskableGraphic)LockedImageComponent : (MaskableGraphic)StarImageComponent) };
+            return new MaskableGraphic[] { CityNameText, (levelState == LevelState.Locked ? (MaskableGraphic)LockedImageComponent : (MaskableGraphic)StarImageComponent) };
         }
 
         private int StateToStarIndex()

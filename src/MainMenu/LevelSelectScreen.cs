@@ -310,7 +310,7 @@ namespace TapTraffic.MainMenu
         int GetSceneNumber(int buildIndex)
         {
             string Scenepath = SceneUtility.GetScenePathByBuildIndex(buildIndex);
-            Scenepath        = Path.GetFileName(Scenepath).Split('.')[0];
+            Scenepath        = System.IO.Path.GetFileName(Scenepath).Split('.')[0];
             return int.Parse(Scenepath);
         }
         #endregion
