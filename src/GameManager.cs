@@ -565,6 +565,8 @@ namespace TapTraffic
             var lastIndex = SceneManager.sceneCountInBuildSettings - 1;
 
             GameProgress.Load(lastIndex);
+            GameSettings.Load();
+            SoundManager.Muted = GameSettings.Muted;
         }
 
         public void LoadDataIfNeccesary()

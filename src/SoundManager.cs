@@ -115,6 +115,7 @@ namespace TapTraffic {
                 else {
                     SoundManager.UnMute();
                 }
+                SavedData.GameSettings.Save();
             }
         }
 
