@@ -26,9 +26,7 @@ namespace Tests
 
         void Randomise(float vip, float breakdown)
         {
-            var randomise = Game.GetComponent<RandomiseCarType>();
-            SetField(randomise, "VIPChance", vip);
-            SetField(randomise, "BreakdownChance", breakdown);
+            Scenes.Fill(Game.GetComponent<RandomiseCarType>(), "VIPChance", vip, "BreakdownChance", breakdown);
         }
 
         /// <summary>

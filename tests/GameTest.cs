@@ -93,13 +93,5 @@ namespace Tests
         {
             Player.Tap(car.transform.position.x, car.transform.position.y);
         }
-
-        /// <summary>
-        /// Sets a serialized field of a scene object, as the scene file would.
-        /// </summary>
-        protected static void SetField(object target, string field, object value)
-        {
-            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-        }
     }
 }

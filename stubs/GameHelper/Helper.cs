@@ -71,7 +71,7 @@ namespace GameHelper
 
         /// <summary>Moves apply from 0 to 1 over duration of scaled time after delay, then calls done.
         /// A new tween on the same target replaces the old one; with no time at all it runs at once.</summary>
-        public static void Tween(object target, float delay, float duration, Action<float> apply, Action done = null)
+        internal static void Tween(object target, float delay, float duration, Action<float> apply, Action done = null)
         {
             Coroutine running;
             if (Instance._tweens.TryGetValue(target, out running)) Instance.StopCoroutine(running);

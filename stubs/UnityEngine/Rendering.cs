@@ -73,7 +73,6 @@ namespace UnityEngine
 
         /// <summary>The state last played, or the trigger last set; null before either.</summary>
         public string State { get; private set; }
-        public bool Stopped { get; private set; }
 
         public static int StringToHash(string name)
         {
@@ -82,8 +81,6 @@ namespace UnityEngine
             _names[hash] = name;
             return hash;
         }
-
-        public bool HasTrigger(int id) { return _triggers.Contains(id); }
 
         public void SetTrigger(int id)
         {
@@ -96,10 +93,10 @@ namespace UnityEngine
         public void Play(int stateNameHash)
         {
             State = _names[stateNameHash];
-            Stopped = false;
         }
 
-        public void StopPlayback() { Stopped = true; }
+        /// <summary>Nothing plays here, so there is nothing to stop.</summary>
+        public void StopPlayback() { }
     }
 
     public sealed class AudioClip : Object
