@@ -128,10 +128,11 @@ namespace Example
             var line = new StringBuilder(component.name);
             var sprite = component as SpriteRenderer;
             var graphic = component as Graphic;
+            var canvas = graphic != null ? graphic.GetComponentInParent<Canvas>() : null;
             if (sprite != null)
                 line.AppendFormat(CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##}) sprite {2} alpha {3:0.##}", component.transform.position.x,
                     component.transform.position.y, sprite.sprite != null ? sprite.sprite.name : "none", sprite.color.a);
-            else if (graphic != null && graphic.enabled && graphic.GetComponentInParent<Canvas>() && graphic.GetComponentInParent<Canvas>().enabled)
+            else if (graphic != null && graphic.enabled && canvas != null && canvas.enabled)
             {
                 var label = graphic as TextMeshProUGUI;
                 var image = graphic as Image;

@@ -16,18 +16,23 @@ namespace Pixelplacement
             return points;
         }
 
+        static float LengthOf(List<Vector3> points)
+        {
+            float length = 0;
+            for (int i = 1; i < points.Count; i++) length += Vector3.Distance(points[i - 1], points[i]);
+            return length;
+        }
+
         public float CalculateLength()
         {
-            var points = Anchors();
-            Length = 0;
-            for (int i = 1; i < points.Count; i++) Length += Vector3.Distance(points[i - 1], points[i]);
+            Length = LengthOf(Anchors());
             return Length;
         }
 
         public Vector3 GetPosition(float percent)
         {
             var points = Anchors();
-            float total = CalculateLength(), left = Mathf.Clamp01(percent) * total;
+            float total = LengthOf(points), left = Mathf.Clamp01(percent) * total;
             for (int i = 1; i < points.Count; i++)
             {
                 float segment = Vector3.Distance(points[i - 1], points[i]);
@@ -42,7 +47,7 @@ namespace Pixelplacement
         public float ClosestPoint(Vector3 position, int divisions = 100)
         {
             var points = Anchors();
-            float total = CalculateLength(), along = 0, best = float.MaxValue, bestAlong = 0;
+            float total = LengthOf(points), along = 0, best = float.MaxValue, bestAlong = 0;
             for (int i = 1; i < points.Count; i++)
             {
                 Vector3 a = points[i - 1], ab = points[i] - a;
