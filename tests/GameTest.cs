@@ -16,7 +16,7 @@ namespace Tests
     public abstract class GameTest : IDisposable
     {
         protected readonly Player Player = new Player();
-        protected readonly string SaveFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "taptraffic-" + Guid.NewGuid().ToString("N"));
+        protected readonly string SaveFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "traffic-game-" + Guid.NewGuid().ToString("N"));
 
         protected GameTest()
         {
