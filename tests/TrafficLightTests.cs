@@ -43,7 +43,7 @@ namespace Tests
             TapLight("LightA");
             TapLight("LightA");
             WaitFor(() => waiting.transform.position.x > 0);
-            Assert.True(Light.isGreen);
+            Assert.Equal("Green", AnimState("LightALamp"));
         }
 
         [Fact]
