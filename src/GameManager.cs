@@ -58,6 +58,11 @@ namespace TapTraffic
         {
             Init();
 
+            if (levelData == null)
+            {
+                Debug.LogError("LevelData not assigned. Cannot Run The Game!");
+                Debug.DebugBreak();
+            }
 
             // Must be set before Start assigns Score, because the Score setter clamps to MaxPoints
             // and divides by it.
@@ -79,12 +84,6 @@ namespace TapTraffic
 
         private void Start()
         {
-            if (levelData == null)
-            {
-                Debug.LogError("LevelData not assigned. Cannot Run The Game!");
-                Debug.DebugBreak();
-            }
-
             // Going through the property also refreshes the progress bar.
             Score = 0;
         }
@@ -533,7 +532,8 @@ namespace TapTraffic
 
             // Activation is still held at this point, so this reads the index of the level being
             // left.
-            LevelSelectScreen.SelectLevel(SceneLoader.CurrentSceneIndex);
+            if (selectCurrentLevel)
+                LevelSelectScreen.SelectLevel(SceneLoader.CurrentSceneIndex);
         }
 
         #endregion

@@ -31,10 +31,9 @@ namespace TapTraffic
         private bool isActive;
 
 
-        private void Start()
+        private void Awake()
         {
-            // The blur material is read in Start, so ActivateBlur called before this from another
-            // Start would tween a null material.
+            // The blur material is read in Awake, so ActivateBlur works from any other Start.
             _blurMat = BlurTexture.material;
         }
 

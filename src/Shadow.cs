@@ -73,6 +73,15 @@ namespace TapTraffic
             UpdateShadow();
         }
 
+        void OnDestroy()
+        {
+            // Start made the material copy and the cloned mesh for this shadow alone.
+            if (meshFilter == null)
+                return;
+            Destroy(material);
+            Destroy(meshFilter.sharedMesh);
+        }
+
         void Update()
         {
             if (DoRealtimeUpdate)

@@ -412,12 +412,12 @@ namespace TapTraffic {
         }
 
         public void OnGameCompletePage(){
-            // Music is silenced while the completion jingle plays, then set back to 1 after the
-            // clip's length. That is full volume, not MusicVolume.Maximum.
+            // Music is silenced while the completion jingle plays, then set back to
+            // MusicVolume.Maximum after the clip's length.
             SetMusicVolume(0);
             PlaySound(GameComplete);
             Helper.Instance.WaitAndDo(GameComplete.length, () =>{
-                this.SetMusicVolume(1);
+                this.SetMusicVolume(MusicVolume.Maximum);
             });
         }
 

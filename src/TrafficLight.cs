@@ -119,6 +119,7 @@ namespace TapTraffic
 			else // Yellow or Green
 			{
 				taped = false;                                // Tap twice -> force change to RED and cant move
+				holdGreen = false;
 				if (isGreen)
 				{
 					ToggleRed();

@@ -80,6 +80,16 @@ namespace Tests
         }
 
         [Fact]
+        public void GoalScreenBlursTheLevelBeforeTheMenusStart()
+        {
+            // Unity may run the goal screen's Start first: it blurs right after the scene's Awake.
+            UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.Level1);
+            Player.Wait(Player.Frame);
+            Singleton<InGameMenu>.Instance.ActivateBlur(true);
+            Assert.Equal(3f, Find<UnityEngine.UI.Image>("Blur").material.GetFloat("_Size"));
+        }
+
+        [Fact]
         public void StartBeginsPlay()
         {
             Load(Scenes.Level1);

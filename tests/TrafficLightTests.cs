@@ -27,6 +27,7 @@ namespace Tests
             TapLight("LightA");
             Assert.False(Light.isGreen);
             Assert.Equal("Red", AnimState("LightALamp"));
+            Assert.False(Light.IsFullGreen());
         }
 
         [Fact]

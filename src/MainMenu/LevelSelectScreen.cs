@@ -121,7 +121,7 @@ namespace TapTraffic.MainMenu
             LevelButton.Bright                = BrightLevelButton;
 
             VisibleOnStart = ToShowUI ?? VisibleOnStart;
-            Visible = VisibleOnStart;
+            Visible = false;
             if (!VisibleOnStart)
             {
                 Hide();

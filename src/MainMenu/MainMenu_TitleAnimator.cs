@@ -42,6 +42,8 @@ namespace TapTraffic.MainMenu
         {
             if (!AnimationPlayed)
                 LoopAnimation(0);
+            else // Later loads go straight to the final state: the road sprite and its colour cycle.
+                LoopAnimation(AllAnimators.Length);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace TapTraffic.SavedData
                 // longer length so no saved entry is dropped; with fewer saved entries, the tail
                 // stays at default and is not set to Locked.
                 int size = Mathf.Max(totalLevels, levels.Length);
-                int dataSize = Mathf.Min(totalLevels, levels.Length);
+                int dataSize = levels.Length;
 
                 starsForLevels = new LevelState[size];
 
