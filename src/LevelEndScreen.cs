@@ -182,11 +182,11 @@ namespace TapTraffic
 
         private void SetEndStars(EndGameInfo info)
         {
-            Func<bool, bool, RuntimeAnimatorController> condition = (c1, c2) => 
+            Func<bool, bool, RuntimeAnimatorController> condition = (reachable, earned) => 
             {
-                if (!c1)
+                if (!reachable)
                     return StarNullController;
-                if(c2)
+                if(earned)
                 {
                     return Singleton<GameManager>.Instance.ChaosMode ? RH_StarSuccessController : StarSuccessController;
                 }
@@ -195,11 +195,11 @@ namespace TapTraffic
 
             // The first-star condition gates the other two: missing the car target gives two null
             // stars whatever the other counts.
-            bool threesCond = info.CarNeeded == info.TotalCarsCrossed;
+            bool carTargetReached = info.CarNeeded == info.TotalCarsCrossed;
 
             Star1.runtimeAnimatorController = condition(true, info.CarNeeded == info.TotalCarsCrossed);
-            Star2.runtimeAnimatorController = condition(threesCond, info.TotalAngryDriver == 0);
-            Star3.runtimeAnimatorController = condition(threesCond, info.TotalAccident == 0);
+            Star2.runtimeAnimatorController = condition(carTargetReached, info.TotalAngryDriver == 0);
+            Star3.runtimeAnimatorController = condition(carTargetReached, info.TotalAccident == 0);
 
             // Stopping playback leaves the star still until ShowStar turns its Animator on.
             Star1.StopPlayback();

@@ -222,7 +222,7 @@ namespace TapTraffic
 
 		public bool IsAhead(Vector3 pointA, Vector3 pointB)
 		{
-			bool _yes = false;
+			bool ahead = false;
 
 			if (Mode == FollowMode.Child)
 			{
@@ -230,16 +230,16 @@ namespace TapTraffic
 				CorrectDirection(out direction);
 				// A is ahead only if A-B points along the travel direction within 0.1. Equal
 				// points normalize to zero and give false.
-				_yes = ((pointA - pointB).normalized - (Vector3)direction).magnitude <= 0.1f;
+				ahead = ((pointA - pointB).normalized - (Vector3)direction).magnitude <= 0.1f;
 			}
 			else
 			{
 				float resultA = spline.ClosestPoint(pointA, 100);
 				float resultB = spline.ClosestPoint(pointB, 100);
-				_yes = resultA > resultB;
+				ahead = resultA > resultB;
 			}
 
-			return _yes;
+			return ahead;
 		}
 
 		public Helper.Range GetSpawnRange() { return SpawnDelay; }

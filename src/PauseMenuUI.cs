@@ -48,10 +48,9 @@ namespace TapTraffic
         {
             // The toggle follows the button's state, not SoundManager.Muted. ToggleSound receives
             // the new sound-on value.
-            bool temp = SoundButton.interactable;
-            temp = !temp;
-            Singleton<GameManager>.Instance.ToggleSound(temp);
-            SoundButton.interactable = temp;
+            bool soundOn = !SoundButton.interactable;
+            Singleton<GameManager>.Instance.ToggleSound(soundOn);
+            SoundButton.interactable = soundOn;
         }
     }
 }

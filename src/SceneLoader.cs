@@ -66,12 +66,11 @@ namespace TapTraffic
 
         public static AsyncOperation NextLevelAsync()
         {
-            var currentLevel = CurrentSceneIndex;
-            currentLevel++;
+            var nextScene = CurrentSceneIndex + 1;
             // Past the last build scene this wraps to scene 0, not to the main menu or the first
             // level.
-            currentLevel = currentLevel >= SceneManager.sceneCountInBuildSettings ? 0 : currentLevel;
-            return LoadSceneAsync(currentLevel);
+            nextScene = nextScene >= SceneManager.sceneCountInBuildSettings ? 0 : nextScene;
+            return LoadSceneAsync(nextScene);
         }
 
         public static AsyncOperation RestartLevelAsync()

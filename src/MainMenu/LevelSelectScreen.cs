@@ -88,7 +88,7 @@ namespace TapTraffic.MainMenu
         private void Start()
         {
 
-            int Unlocked = 0;
+            int highestUnlocked = 0;
 
             // The scroller's elements follow allButton's order, so ScrollObject.SelectedIndex is
             // also a level index.
@@ -96,16 +96,15 @@ namespace TapTraffic.MainMenu
             for (int i = 0; i < allButton.Length; i++)
             {
                 ScrollObject._arrayOfElements[i] = allButton[i].gameObject;
-                // This ends as the highest non-locked index, not a count. It stays 0 if every
-                // level is locked.
+                // This ends as the highest non-locked index. It stays 0 if every level is locked.
                 if (allButton[i].CurrentLevelState != LevelState.Locked)
-                    Unlocked = i;
+                    highestUnlocked = i;
             }
 
             // -1 means no level was requested, so the list opens on the last unlocked level. A
             // requested level is used once and then cleared.
             if (SelectLevelIndex == -1)
-                LastUnlockedLevel = Unlocked;
+                LastUnlockedLevel = highestUnlocked;
             else
             {
                 LastUnlockedLevel = SelectLevelIndex;

@@ -61,11 +61,11 @@ namespace TapTraffic.MainMenu
 
         public void OnSoundDown()
         {
-            bool temp = SoundManager.Muted;
+            bool wasMuted = SoundManager.Muted;
             // The button takes the old Muted value, so unmuting makes it interactable, matching
             // Start.
-            SoundBtn.interactable = temp;
-            SoundManager.Muted    = !temp;
+            SoundBtn.interactable = wasMuted;
+            SoundManager.Muted    = !wasMuted;
         }
 
         public void QuitGame()

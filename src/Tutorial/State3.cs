@@ -4,7 +4,7 @@ using UnityEngine;
 namespace TapTraffic.Tutorial {
     class State3 : ITutorialState {
         TutorialManager Manager;
-        int _time;
+        int _tapCount;
 
         public State3(TutorialManager manager) {
             Manager = manager;
@@ -38,11 +38,11 @@ namespace TapTraffic.Tutorial {
         }
 
         public void OnTrafficLightTap() {
-            // _time counts taps in this state. The first tap spawns a car that turns quickly angry
-            // after 5 seconds, then shows the next hint at double game speed. The second tap shows
-            // the diamonds and crosses the first one. Further taps do nothing.
-            if (_time == 0) {
-                ++_time;
+            // _tapCount counts taps in this state. The first tap spawns a car that turns quickly
+            // angry after 5 seconds, then shows the next hint at double game speed. The second tap
+            // shows the diamonds and crosses the first one. Further taps do nothing.
+            if (_tapCount == 0) {
+                ++_tapCount;
                 Manager.Light.OnlyDoubleTapMode = false;
                 Manager.CreateAndStoreCar();
                 Helper.Instance.WaitAndDo(5f, () => Manager.CarSpawned.ToggleQuickAngry(true));
@@ -55,8 +55,8 @@ namespace TapTraffic.Tutorial {
                     Time.timeScale = 2f;
                 });
             }
-            else if (_time == 1) {
-                ++_time;
+            else if (_tapCount == 1) {
+                ++_tapCount;
                 Manager.FadeOutText();
                 Manager.FadeOutCircle();
                 Manager.Light.ProcessInput = false;

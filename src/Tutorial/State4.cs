@@ -38,17 +38,16 @@ namespace TapTraffic.Tutorial
             // finish check.
             listCars = UnityEngine.Object.FindObjectsOfType<Cars>();
 
-            // WaitWhile runs the callback once the condition turns false, so despite its name the
-            // flag is true while any captured car is still active; the state ends only when every
-            // one is inactive.
+            // WaitWhile runs the callback once the condition turns false, so the flag is true while
+            // any captured car is still active; the state ends only when every one is inactive.
             Helper.Instance.WaitWhile(() => 
             {
-                bool noCarsActive = false;
+                bool anyCarActive = false;
                 for (int i = 0; i < listCars.Length; i++)
                 {
-                    noCarsActive = noCarsActive || listCars[i].gameObject.activeInHierarchy;
+                    anyCarActive = anyCarActive || listCars[i].gameObject.activeInHierarchy;
                 }
-                return noCarsActive;
+                return anyCarActive;
             }, () => OnFinish());
 
         }
