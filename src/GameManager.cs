@@ -160,15 +160,13 @@ namespace TapTraffic
         /// <param name="position"> Spawn Position</param>
         Cars CreateCarGameObject(int index, Path p, Vector3 position)
         {
-            Vector2 v = Vector2.zero;
-
             // Rotation turns the car's local +X axis along the path direction.
-            p.CorrectDirection(out v);
+            p.CorrectDirection(out Vector2 v);
 
             var rot = Quaternion.Euler(0, 0, Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg);
 
             // Index 0 is Main, and index n is otherCars[n-1].
-            Cars c = LeanPool.Spawn((index == 0 ? CarsData.Main : CarsData.otherCars[index - 1].Prefab), position, rot) as Cars;
+            Cars c = LeanPool.Spawn((index == 0 ? CarsData.Main : CarsData.otherCars[index - 1].Prefab), position, rot);
 
             c.CurrentPath = p;
             c.enabled = true;
@@ -426,9 +424,7 @@ namespace TapTraffic
 
         public void DeactivateAllTrafficLights()
         {
-            TrafficLight[] t = FindObjectsOfType<TrafficLight>();
-
-            foreach (var tl in t)
+            foreach (var tl in FindObjectsOfType<TrafficLight>())
                 tl.Deactivate();
         }
 
@@ -503,10 +499,9 @@ namespace TapTraffic
 
             ScreenFader.OnCompleted += () =>
             {
-                Helper h = Helper.Instance;
                 // Unity holds progress at 0.9 while allowSceneActivation is false, so 0.9 means
                 // fully loaded.
-                h.WaitUntil(() => op.progress >= 0.9f, () => op.allowSceneActivation = true);
+                Helper.Instance.WaitUntil(() => op.progress >= 0.9f, () => op.allowSceneActivation = true);
             };
 
         }
@@ -631,7 +626,7 @@ namespace TapTraffic
                 // The bar gets the fraction done, for example 5 of 20 gives 0.25. It is skipped
                 // when there is no InGameMenu.
                 if (InGameMenu.Instance)
-                    Singleton<InGameUIManager>.Instance.ChangeScore((float)value / (float)MaxPoints);
+                    Singleton<InGameUIManager>.Instance.ChangeScore((float)value / MaxPoints);
 
                 // Stored before LevelCompleted, which reads Score for the star count.
                 _score = value;

@@ -205,17 +205,15 @@ namespace TapTraffic
 		{
 			if (Mode == FollowMode.Child)
 			{
-				Vector2 direction = Vector2.zero;
-				CorrectDirection(out direction);
+				CorrectDirection(out Vector2 direction);
 				return position - (Vector3)(direction * distance);
 			}
 			else
 			{
 				// Steps back toward the start in percent units. For example, with 0.5 per percent,
 				// a car at 0.6 and a distance of 5 give 60 - 10 = 50, so the result is 0.5.
-				float closestResult = spline.ClosestPoint((position)) * 100;
-				float s = distance / _distancePerUnit;
-				closestResult -= s;
+				float closestResult = spline.ClosestPoint(position) * 100;
+				closestResult -= distance / _distancePerUnit;
 				return spline.GetPosition(closestResult * .01f);
 			}
 		}
@@ -226,8 +224,7 @@ namespace TapTraffic
 
 			if (Mode == FollowMode.Child)
 			{
-				Vector2 direction = Vector2.zero;
-				CorrectDirection(out direction);
+				CorrectDirection(out Vector2 direction);
 				// A is ahead only if A-B points along the travel direction within 0.1. Equal
 				// points normalize to zero and give false.
 				ahead = ((pointA - pointB).normalized - (Vector3)direction).magnitude <= 0.1f;

@@ -36,7 +36,7 @@ namespace TapTraffic
 
             // The mesh is cloned before its vertices are rewritten each update, so shadows sharing
             // the asset do not overwrite each other.
-            meshFilter.sharedMesh = Instantiate(meshFilter.sharedMesh) as Mesh;
+            meshFilter.sharedMesh = Instantiate(meshFilter.sharedMesh);
 
             var tris = new int[6];
             // Two triangles over vertices 0 to 3: edge 0 to 1 lies along the body, and 2 and 3 are

@@ -63,8 +63,7 @@ namespace TapTraffic.MainMenu
 
         public void SetAllElementColor(Color c)
         {
-            MaskableGraphic[] mgs = GetAllElementsGraphic();
-            foreach (var mg in mgs)
+            foreach (var mg in GetAllElementsGraphic())
             {
                 mg.color = c;
             }
@@ -91,7 +90,7 @@ namespace TapTraffic.MainMenu
         {
             // The image picked depends on the current levelState, so call ChangeLevelState before
             // a fade or the wrong image is faded.
-            return new MaskableGraphic[] { CityNameText, (levelState == LevelState.Locked ? (MaskableGraphic)LockedImageComponent : (MaskableGraphic)StarImageComponent) };
+            return new MaskableGraphic[] { CityNameText, (levelState == LevelState.Locked ? LockedImageComponent : StarImageComponent) };
         }
 
         private int StateToStarIndex()

@@ -15,8 +15,7 @@ namespace TapTraffic.SavedData
 
         public static void Load(int totalLevels)
         {
-            GameSaveArray array = null;
-            GameSaveFile.Load(FileName, out array);
+            GameSaveFile.Load(FileName, out GameSaveArray array);
 
             if (array != null)
             {
@@ -26,11 +25,10 @@ namespace TapTraffic.SavedData
                 // longer length so no saved entry is dropped; with fewer saved entries, the tail
                 // stays at default and is not set to Locked.
                 int size = Mathf.Max(totalLevels, levels.Length);
-                int dataSize = levels.Length;
 
                 starsForLevels = new LevelState[size];
 
-                for (int i = 0; i < dataSize; ++i)
+                for (int i = 0; i < levels.Length; ++i)
                 {
                     starsForLevels[i] = levels[i];
                 }

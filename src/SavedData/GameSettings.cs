@@ -11,15 +11,12 @@ namespace TapTraffic.SavedData
         public static void Save()
         {
             // The saved value is read from SoundManager, not from the Muted property here.
-            bool muted = SoundManager.Muted;
-            GameSaveFile.Save(FileName, new GameSaveArray(muted));
+            GameSaveFile.Save(FileName, new GameSaveArray(SoundManager.Muted));
         }
 
         public static void Load()
         {
-            GameSaveArray array = null;
-
-            GameSaveFile.Load(FileName, out array);
+            GameSaveFile.Load(FileName, out GameSaveArray array);
 
             if (array != null)
             {
