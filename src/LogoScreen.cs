@@ -17,9 +17,9 @@ namespace TapTraffic
 
         void Start()
         {
-            // Build index 1 loads while the logos play. Activation is held back until the loading
+            // The main menu loads while the logos play. Activation is held back until the loading
             // image has faded in.
-            loadLevel      = SceneManager.LoadSceneAsync(1);
+            loadLevel      = SceneManager.LoadSceneAsync(SceneLoader.MainMenuIndex);
             loadLevel.allowSceneActivation = false;
             Loading.gameObject.SetActive(false);
             StartCoroutine(ShowLogo(0));

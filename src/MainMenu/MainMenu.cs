@@ -94,7 +94,7 @@ namespace TapTraffic.MainMenu
         public void Show()
         {
             Cover.gameObject.SetActive(true);
-            Cover.color = new Color(1, 1, 1, 1);
+            Cover.color = Color.white;
             Helper.Instance.WaitAndDo(.5f, () =>
                                               {
                                                   Helper.ChangeSpriteColor(Cover, Color.clear, FadeDuration);

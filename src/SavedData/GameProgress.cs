@@ -23,7 +23,7 @@ namespace TapTraffic.SavedData
 
                 // When the saved file holds more levels than totalLevels, the array keeps the
                 // longer length so no saved entry is dropped; with fewer saved entries, the tail
-                // stays at default and is not set to Locked.
+                // stays at its default, Locked.
                 int size = Mathf.Max(totalLevels, levels.Length);
 
                 starsForLevels = new LevelState[size];
